@@ -83,13 +83,13 @@ public class AchivementsController  {
         // 8
         achivements.Add( new WinStarsAchivement(30){androidId = "YOUR_ACHIEVEMENT_ID_13", name= "Archery Wizzard"}  );
         // 9
-        achivements.Add( new WinStarsInGameAchivement(1, "YOUR_ACHIEVEMENT_ID_06"){androidId = "YOUR_ACHIEVEMENT_ID_06", name= "Woodland Silver Medalist", description = "Win silver medal in Woodland Tournament"}  );
+        achivements.Add( new WinStarsInGameAchivement(2, "buttonTournament1"){androidId = "YOUR_ACHIEVEMENT_ID_06", name= "Woodland Silver Medalist", description = "Win silver medal in Woodland Tournament"}  );
         // A
-        achivements.Add( new WinStarsInGameAchivement(2, "YOUR_ACHIEVEMENT_ID_07"){androidId = "YOUR_ACHIEVEMENT_ID_07", name= "Woodland Champion", description = "Win gold medal in Woodland Tournament"} );
+        achivements.Add( new WinStarsInGameAchivement(3, "buttonTournament1"){androidId = "YOUR_ACHIEVEMENT_ID_07", name= "Woodland Champion", description = "Win gold medal in Woodland Tournament"} );
         // B
-        achivements.Add( new WinStarsInGameAchivement(1, "YOUR_ACHIEVEMENT_ID_08"){androidId = "YOUR_ACHIEVEMENT_ID_08", name= "Desert Silver Medalist", description = "Win silver medal in Desert Tournament"}  );
+        achivements.Add( new WinStarsInGameAchivement(2, "dbuttonTournament1"){androidId = "YOUR_ACHIEVEMENT_ID_08", name= "Desert Silver Medalist", description = "Win silver medal in Desert Tournament"}  );
         // C
-        achivements.Add( new WinStarsInGameAchivement(2, "YOUR_ACHIEVEMENT_ID_09"){androidId = "YOUR_ACHIEVEMENT_ID_09", name= "Desert Champion", description = "Win gold medal in Desert Tournament"}  );
+        achivements.Add( new WinStarsInGameAchivement(3, "dbuttonTournament1"){androidId = "YOUR_ACHIEVEMENT_ID_09", name= "Desert Champion", description = "Win gold medal in Desert Tournament"}  );
     }
 
     public void Save(){

@@ -200,7 +200,6 @@ public class MainMenuLayer : LayerBase
 		posOfStarshipRow = progressBack.localPosition.x / UI.scaleFactor;
 		var rankText = roboto32.addTextInstance(rankString, 0, 0);
 		rankText.pixelsFromTopLeft((int)(bottomOfStarshipRow - (rankText.height * 0.5f + padding * 0.25f) / UI.scaleFactor), (int)posOfStarshipRow);
-		addChild(new []{rankText});
 		addChild (new []{arcade, league, rate, exclamationBadge, tournamentExclamationBadge, tutorialHand, progressBack, progress, like, tournament});
 		addChild(new []{pointsText, rankText});
 		endUpdates ();		

@@ -21,7 +21,7 @@ public class TournamentMain : MonoBehaviour {
         // progress.
         if (!tournamentController.IsTournamentCreated())
         {
-            tournamentController.CreateTournament();
+            tournamentController.CreateTournament((int)TournamentController.Tournaments.Friendly, CarrerController.instance.Flag());
         }
 
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
@@ -71,8 +71,23 @@ public class TournamentMain : MonoBehaviour {
         tournamentLayer.onBack += () => {
             GoBack();
         };
+        tournamentLayer.onPlay += Play;
 
         Ads.instance.hideBanner(true);
+    }
+
+    private void Play() {
+        TournamentController tournament = TournamentController.instance;
+        var opponent = tournament.NextOpponent();
+        parameters.gameMode = MatchController.GameMode.GameModeTournament;
+        parameters.player1Flag = tournament.humanPlayer().flag;
+        parameters.player2Flag = opponent.flag;
+        parameters.player2Name = LeagueController.instance.NameForFlag(opponent.flag);
+        parameters.difficulty = StageButton.StageParams.toDifficulty(opponent.difficulty);
+        parameters.location = tournament.CurrentLevelLocation();
+        parameters.buttonName = tournament.ButtonName();
+        MatchController.InitParameters = parameters;
+        Application.LoadLevel(tournament.StageName());
     }
 
     private void GoBack() {

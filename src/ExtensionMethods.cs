@@ -1,0 +1,3 @@
+// StageButton imports this namespace; nothing in it is used yet.
+namespace ExtensionMethods {
+}
