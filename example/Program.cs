@@ -28,6 +28,7 @@ class Program
 
 		Scenes.Register();
 		Host.LoadLevel(scene);
+		Frames(1);
 		string line;
 		while (!Host.quit && (line = Console.ReadLine()) != null) {
 			string[] w = line.Split(new char[] {' ', '\t'}, StringSplitOptions.RemoveEmptyEntries);
@@ -114,10 +115,10 @@ class Program
 
 	static void Show()
 	{
-		Console.WriteLine("scene " + Scenes.loaded);
+		Console.WriteLine("scene " + Application.loadedLevelName);
 		foreach (string s in UI.Listing())
 			Console.WriteLine(s);
-		if (Scenes.loaded != "MapScene")
+		if (Application.loadedLevelName != "MapScene")
 			return;
 		// the map's 3D buttons, where they are on the screen (origin top-left)
 		Camera cam = GameObject.Find("Main Camera").GetComponent<Camera>();

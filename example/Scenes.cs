@@ -5,8 +5,6 @@ using UnityEngine;
 // the objects the scripts look up or are given; fields are set as the inspector would set them.
 public static class Scenes
 {
-	public static string loaded;
-
 	public static void Register()
 	{
 		Add("MenuScene", Menu);
@@ -19,7 +17,6 @@ public static class Scenes
 	{
 		Host.RegisterScene(name, delegate {
 			Console.WriteLine("Loading level: " + name);
-			loaded = name;
 			build();
 		});
 	}
@@ -62,8 +59,8 @@ public static class Scenes
 			p.opponentFlag = stageValues[i, 2];
 			p.wind = stageValues[i, 3];
 			p.numberOfStarsToPlay = stageValues[i, 4];
-			p.pointsFor2Stars = 30 + 5 * p.difficulty;
-			p.pointsFor3Stars = 40 + 4 * p.difficulty;
+			p.pointsFor2Stars = 100 + 5 * p.difficulty;
+			p.pointsFor3Stars = 130 + 5 * p.difficulty;
 			if (b.name.Contains("Tournament")) {
 				p.stageName = b.name[0] == 'd' ? "Desert Tournament" : "Woodland Tournament";
 				p.locationQuarter = "TournamentPositionsQuarter";

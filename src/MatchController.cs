@@ -136,10 +136,11 @@ public class MatchController : MonoBehaviour
 		sceneCamera.transform.position = archerPos - dir * 2f + Vector3.up * 1.6f;
 		sceneCamera.transform.rotation = Quaternion.LookRotation(target.transform.position - sceneCamera.transform.position);
 
-		numArrowsPerRound = InitParameters.numArrows;
+		// A tournament's parameters name no arrows; the position's count is used then.
+		numArrowsPerRound = InitParameters.numArrows > 0 ? InitParameters.numArrows : pos.numArrows;
 		requiredRoundScore = pos.roundScore(numArrowsPerRound);
 		wind = InitParameters.windStrength != 0 ? InitParameters.windStrength : pos.windSpeed;
-		ui.showWindArrow(wind, Mathf.Abs(wind) < 5 ? Color.white : Color.red);
+		ui.showWindArrow(wind, Color.white);
 
 		roundScores = new int[2];
 		roundArrows = new int[2];

@@ -46,7 +46,6 @@ public class PlayerBase : MonoBehaviour {
 
 	protected Arrow CreateArrow() {
 		GameObject o = (GameObject)Instantiate(arrowPrefab);
-		o.SetActive(true);
 		match.roundObjects.Add(o);
 		o.transform.position = rfist.position;
 		MyAnimator.Play(DrawState, 0, 0f);
@@ -82,7 +81,7 @@ public class PlayerBase : MonoBehaviour {
 	// The aim's final size: smaller with the precision skill, larger for a harder shot.
 	float AimSize() {
 		float difficulty = match.shootingPositions.normalizedShotDifficultyForRound(match.round);
-		return (0.65f - 0.05f * SkillsController.instance.LevelForKey("precission")) * (0.5f + difficulty);
+		return (0.3f - 0.025f * SkillsController.instance.LevelForKey("precission")) * (0.5f + difficulty);
 	}
 
 	void Update() {
@@ -123,7 +122,7 @@ public class PlayerBase : MonoBehaviour {
 		// The aim sways less with the stillness skill, the wind carries the shot sideways, and the
 		// shot lands somewhere within the aim.
 		float t = ShotTime - timeLeft;
-		float sway = 0.03f * (10 - SkillsController.instance.LevelForKey("stillness"));
+		float sway = 0.015f * (10 - SkillsController.instance.LevelForKey("stillness"));
 		float angle = Random.Range(0f, 2f * Mathf.PI);
 		float spread = AimSize() * Random.Range(0f, 1f);
 		Vector3 offset = aimOffset + sway * new Vector3(Mathf.Sin(1.3f * t), Mathf.Sin(2.1f * t), 0) + spread * new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0);

@@ -78,7 +78,8 @@ public class UI {
 		return b != null;
 	}
 
+	// Two decimals at most; adding 0 turns -0 into 0.
 	static string number(float f) {
-		return f.ToString("0.##", CultureInfo.InvariantCulture);
+		return ((float)System.Math.Round(f, 2) + 0f).ToString(CultureInfo.InvariantCulture);
 	}
 }
