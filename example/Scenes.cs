@@ -44,8 +44,8 @@ public static class Scenes
 	// stage still in progress. Each stage leads to the next.
 	static string[] stageNames = {"button1", "button2", "button3", "button4", "buttonTournament1", "dbutton1", "dbutton2", "dbuttonTournament1"};
 	// x, difficulty, opponent flag, wind, stars needed to play; a stage every 3 units along z
-	static int[,] stageValues = {{0, 0, 1, 0, 0}, {2, 0, 5, 1, 0}, {-1, 1, 7, 1, 0}, {1, 1, 3, 2, 2},
-		{-2, 0, 0, 0, 0}, {0, 1, 11, 2, 12}, {2, 2, 6, 3, 12}, {0, 0, 0, 0, 0}};
+	static int[,] stageValues = {{0, 0, 1, 0, 0}, {2, 0, 5, 1, 0}, {-1, 1, 7, 1, 0}, {1, 1, 3, 2, 6},
+		{-2, 0, 0, 0, 0}, {0, 1, 11, 2, 12}, {2, 2, 6, 3, 15}, {0, 0, 0, 0, 0}};
 
 	static void Map()
 	{

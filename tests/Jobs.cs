@@ -225,6 +225,8 @@ public class Jobs : GameTest {
 		Tap("ok-button.png");
 		Run(1);
 		Host.SendApplicationPause(true);
+		Run(1);
+		Assert.False(RatePromptShown());
 		Host.SendApplicationPause(false);
 		Run(1);
 		Assert.True(RatePromptShown());
@@ -423,7 +425,8 @@ public class Jobs : GameTest {
 		Player.score = 1600;
 		Player.coins = 100;
 		PlayerSettings.instance.Save();
-		TournamentController.instance.CreateTournament(0, 0);
+		TournamentController tournament = TournamentController.instance;
+		tournament.CreateTournament(0, 0);
 		Load("MenuScene");
 		Run(0.5f);
 		Assert.NotNull(Text("Level 3 Apprentice"));
@@ -432,6 +435,11 @@ public class Jobs : GameTest {
 		Assert.Equal(128f * 100 / 1500, Width("progress-fill.png"), 1);
 		Assert.Equal(2, Shown().FindAll(delegate(string l) { return l.Contains("exclamation-badge.png") && l.EndsWith("alpha=1"); }).Count);
 		Assert.EndsWith("alpha=1", Line("hand.png"));
+		// a lost first round ends the tournament: its badge goes
+		tournament.AdvanceToNextRound();
+		tournament.ReportHumanScore(0, 1);
+		Run(0.1f);
+		Assert.Equal(1, Shown().FindAll(delegate(string l) { return l.Contains("exclamation-badge.png") && l.EndsWith("alpha=1"); }).Count);
 		Tap("like-button.png");
 		Assert.EndsWith("alpha=0", Line("free-coins.png"));
 		Tap("rate-button.png");

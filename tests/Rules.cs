@@ -483,8 +483,8 @@ public class Rules : GameTest {
 	}
 
 	[Theory]
-	[InlineData(2, 1, "Win at least 30 to get an extra star!")]
-	[InlineData(1, 2, "Win at least 40 to get all three stars!")]
+	[InlineData(2, 1, "Win at least 100 to get an extra star!")]
+	[InlineData(1, 2, "Win at least 130 to get all three stars!")]
 	[InlineData(3, 3, "Improve your best score!")]
 	public void Map_PlayDialogGoalFollowsBestStars(int first, int second, string goal) {
 		Career(first, second);

@@ -86,7 +86,6 @@ namespace UnityEngine {
 			return Q(S.Quaternion.Normalize(S.Quaternion.CreateFromRotationMatrix(new S.Matrix4x4(
 				r.x, r.y, r.z, 0, u.x, u.y, u.z, 0, f.x, f.y, f.z, 0, 0, 0, 0, 1))));
 		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return Q(S.Quaternion.Slerp(a.N, b.N, Mathf.Clamp01(t))); }
 		// Angles in degrees, 0..360, read back from where the rotation sends forward and right.
 		public Vector3 eulerAngles {
 			get {
@@ -120,8 +119,6 @@ namespace UnityEngine {
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
@@ -131,9 +128,6 @@ namespace UnityEngine {
 		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static bool Approximately(float a, float b) {
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
-		}
 	}
 
 	// Seedable: setting seed restarts the sequence.

@@ -110,7 +110,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy {
 			get {
 				for (Transform t = transform; t != null; t = t.parent) {
@@ -182,8 +181,6 @@ namespace UnityEngine {
 			ls = new Vector3(sc.x / ps.x, sc.y / ps.y, sc.z / ps.z);
 		}
 
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 
 		// A direct child by name.
 		public Transform Find(string name) {

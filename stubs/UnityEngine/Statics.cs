@@ -24,7 +24,6 @@ namespace UnityEngine {
 		internal static bool nextHeld, held, wasHeld;
 		internal static List<KeyCode> nextKeys = new List<KeyCode>(), keys = new List<KeyCode>();
 		public static Vector3 mousePosition { get { return pos; } }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
