@@ -97,12 +97,18 @@ public abstract class GameTest : IDisposable {
 		return UI.Listing();
 	}
 
-	protected static bool Shows(string part) {
-		return Shown().Exists(delegate(string line) { return line.Contains(part); });
-	}
-
 	protected static string Line(string part) {
 		return Shown().Find(delegate(string l) { return l.Contains(part); });
+	}
+
+	protected static bool Shows(string part) {
+		return Line(part) != null;
+	}
+
+	protected static float Width(string image) {
+		string line = Line(image);
+		string w = line.Substring(line.IndexOf(" w=") + 3);
+		return float.Parse(w.Substring(0, w.IndexOf(' ')), System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	protected static string Text(string start) {
@@ -124,9 +130,12 @@ public abstract class GameTest : IDisposable {
 		}
 	}
 
-	// Plays the human's turns (a tap on the controller's centre) until the final scores show.
-	protected static void PlayMatch() {
+	// Plays the human's turns (a tap on the controller's centre) until the final scores show;
+	// each is called once a frame.
+	protected static void PlayMatch(Action each = null) {
 		for (int i = 0; i < 300 * 30 && !Shows("Touch to continue"); i++) {
+			if (each != null)
+				each();
 			if (Shows("sprite controller.png")) {
 				Vector2 c = MatchController.instance.ui.ControllerCenter();
 				TapAt(c.x, c.y);

@@ -39,10 +39,8 @@ public class Jobs : GameTest {
 
 	static Vector2 StarsCell(string stage) { return GameObject.Find(stage).GetComponent<Renderer>().material.GetTextureOffset("_MainTex"); }
 
-	static float Width(string image) {
-		string line = Line(image);
-		string w = line.Substring(line.IndexOf(" w=") + 3);
-		return float.Parse(w.Substring(0, w.IndexOf(' ')), System.Globalization.CultureInfo.InvariantCulture);
+	static int Count(string image, string end) {
+		return Shown().FindAll(delegate(string l) { return l.Contains(image) && l.EndsWith(end); }).Count;
 	}
 
 	static bool RatePromptShown() {
@@ -280,7 +278,7 @@ public class Jobs : GameTest {
 		Run(1 / 30f);
 		List<float> distances = new List<float>();
 		bool yourTurn = false, theirTurn = false, wind = false, holder = false;
-		for (int i = 0; i < 300 * 30 && !Shows("Touch to continue"); i++) {
+		PlayMatch(delegate {
 			float z = GameObject.Find("Target").transform.position.z;
 			if (!distances.Contains(z))
 				distances.Add(z);
@@ -288,12 +286,7 @@ public class Jobs : GameTest {
 			theirTurn |= Text("AI's turn") != null;
 			wind |= Text("2.0") != null;
 			holder |= GameObject.Find("Holder(Clone)") != null;
-			if (Shows("sprite controller.png")) {
-				Vector2 c = MatchController.instance.ui.ControllerCenter();
-				TapAt(c.x, c.y);
-			}
-			Run(1 / 30f);
-		}
+		});
 		Assert.NotNull(Text("You won!"));
 		Assert.Equal(new List<float> {3, 5, 7}, distances);
 		Assert.True(yourTurn && theirTurn && wind && holder);
@@ -309,13 +302,14 @@ public class Jobs : GameTest {
 		TapObject("button2");
 		Run(1);
 		Tap("dialog-play-button.png");
+		MatchController.MatchParameters p = MatchController.InitParameters;
 		PlayMatch();
 		DismissFinalScores();
 		Run(3);
 		int score = Player.score;
-		int stars = score >= 40 ? 3 : score >= 30 ? 2 : 1;
+		int stars = score >= p.pointsFor3Stars ? 3 : score >= p.pointsFor2Stars ? 2 : 1;
 		Assert.Equal("Level Cleared! " + stars + (stars == 1 ? " Star" : " Stars"), Text("Level"));
-		Assert.Equal(stars, Shown().FindAll(delegate(string l) { return l.Contains("star-on.png") && l.EndsWith("alpha=1"); }).Count);
+		Assert.Equal(stars, Count("star-on.png", "alpha=1"));
 		Tap("next-button.png");
 		Run(4);
 		Assert.Equal("MapScene", Scene);
@@ -366,7 +360,7 @@ public class Jobs : GameTest {
 		Assert.Equal("TournamentScene", Scene);
 		Run(0.5f);
 		Assert.NotNull(Text("Quarter Finals"));
-		Assert.NotNull(Text("Gold 0  Silver 0  Bronze 0"));
+		Assert.Equal("Gold 0  Silver 0  Bronze 0", Text("Gold"));
 		string next = Text("Next: ").Substring(6);
 		Host.PressKey(KeyCode.Escape);
 		Run(0.2f);
@@ -407,14 +401,14 @@ public class Jobs : GameTest {
 		Run(3.5f);
 		int score = Player.score;
 		Assert.Equal((won ? "You won! " : "You lost! ") + "Level 1 Beginner", Text("You"));
-		Assert.NotNull(Text("Score: +" + score));
+		Assert.Equal("Score: +" + score, Text("Score"));
 		Assert.Equal(128f * score / 500, Width("progress-fill.png"), 1);
 		Run(3);
 		Assert.True(RatePromptShown());
 		Tap("cancel-button.png");
 		Run(0.5f);
 		Assert.Equal("MenuScene", Scene);
-		Assert.NotNull(Text("Score: " + score));
+		Assert.Equal("Score: " + score, Text("Score"));
 		Reload();
 		Assert.Equal(won ? 25 : 0, Player.coins);
 		Assert.True(score > 0);
@@ -429,17 +423,17 @@ public class Jobs : GameTest {
 		tournament.CreateTournament(0, 0);
 		Load("MenuScene");
 		Run(0.5f);
-		Assert.NotNull(Text("Level 3 Apprentice"));
-		Assert.NotNull(Text("Score: 1600"));
-		Assert.Equal(2, Shown().FindAll(delegate(string l) { return l.Contains("small-star.png"); }).Count);
+		Assert.Equal("Level 3 Apprentice", Text("Level"));
+		Assert.Equal("Score: 1600", Text("Score"));
+		Assert.Equal(2, Count("small-star.png", ""));
 		Assert.Equal(128f * 100 / 1500, Width("progress-fill.png"), 1);
-		Assert.Equal(2, Shown().FindAll(delegate(string l) { return l.Contains("exclamation-badge.png") && l.EndsWith("alpha=1"); }).Count);
+		Assert.Equal(2, Count("exclamation-badge.png", "alpha=1"));
 		Assert.EndsWith("alpha=1", Line("hand.png"));
 		// a lost first round ends the tournament: its badge goes
 		tournament.AdvanceToNextRound();
 		tournament.ReportHumanScore(0, 1);
 		Run(0.1f);
-		Assert.Equal(1, Shown().FindAll(delegate(string l) { return l.Contains("exclamation-badge.png") && l.EndsWith("alpha=1"); }).Count);
+		Assert.Equal(1, Count("exclamation-badge.png", "alpha=1"));
 		Tap("like-button.png");
 		Assert.EndsWith("alpha=0", Line("free-coins.png"));
 		Tap("rate-button.png");

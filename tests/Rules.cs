@@ -60,6 +60,7 @@ public class Rules : GameTest {
 
 	[Theory]
 	[InlineData(0, 2, "0 1 3 4 5 6 7", "0 0 0 1 1 2 2")]
+	// a type past the table takes its last row
 	[InlineData(7, 0, "1 2 3 4 5 6 7", "1 1 2 2 2 2 2")]
 	public void Tournament_Create_OpponentsSkipPlayersFlag(int type, int flag, string flags, string difficulties) {
 		List<LeagueMemberDAO> all = NewTournament(type, flag).ParticipantsForRound(0, false);
@@ -126,7 +127,7 @@ public class Rules : GameTest {
 
 	[Theory]
 	[InlineData(0, 0, 0, 10)]
-	[InlineData(0.3f, -0.4f, 9, 6)]
+	[InlineData(0.33f, -0.44f, 9, 5)]
 	[InlineData(2, 0, 0, 1)]
 	public void Target_Rings_ScoreByDistanceFromCentre(float x, float y, float z, int score) {
 		Load("ArcherySceen3");
@@ -149,6 +150,26 @@ public class Rules : GameTest {
 		Run(0.5f);
 		Assert.Equal(score, m.RoundScore());
 		Assert.Equal(1, m.RoundArrowsFired());
+	}
+
+	[Fact]
+	public void Arrow_HolderInItsPathStopsIt() {
+		Load("ArcherySceen3");
+		Run(1 / 30f);
+		MatchController m = MatchController.instance;
+		Vector3 from = m.player.transform.position + Vector3.up * 1.3f, to = m.target.target.transform.position;
+		HolderController holder = ((GameObject)UnityEngine.Object.Instantiate(m.shootingPositions.holderPrefab)).GetComponent<HolderController>();
+		HolderController.HolderParams still = new HolderController.HolderParams();
+		still.amplitude = 0;
+		holder.SetHolderParams(still);
+		holder.transform.position = Vector3.Lerp(from, to, 0.5f) - Vector3.up * 1.3f;
+		Arrow arrow = ((GameObject)UnityEngine.Object.Instantiate(m.player.arrowPrefab)).GetComponent<Arrow>();
+		arrow.transform.position = from;
+		arrow.FireToHitPoint(to, 20, 40);
+		Run(0.5f);
+		Assert.Equal(0, m.RoundScore());
+		Assert.Equal(1, m.RoundArrowsFired());
+		Assert.True(arrow.transform.position.z < to.z - 1);
 	}
 
 	[Fact]
@@ -237,6 +258,19 @@ public class Rules : GameTest {
 	}
 
 	[Fact]
+	public void Match_SingleWinThatRanksUp_FillsTheBar() {
+		Player.score = 490;
+		PlayerSettings.instance.Save();
+		FinishMatch(30);
+		Run(2);
+		Assert.Equal("You won! Level 2 Novice", Text("You won!"));
+		Assert.Equal(128f, Width("progress-fill.png"), 1);
+		Reload();
+		Assert.Equal(25, Player.coins);
+		Assert.Equal(520, Player.score);
+	}
+
+	[Fact]
 	public void Match_TournamentFinalWon_SavesGoldAndChampion() {
 		TournamentController t = NewTournament(0, 0);
 		Play(t, "WW");
@@ -263,7 +297,7 @@ public class Rules : GameTest {
 
 	[Fact]
 	public void Match_LeavingTournament_CountsAsLoss() {
-		NewTournament(0, 0);
+		LeagueMemberDAO opponent = NewTournament(0, 0).NextOpponent();
 		Params(MatchController.GameMode.GameModeTournament, "buttonTournament1").location = "TournamentPositionsQuarter";
 		Load("ArcherySceen3");
 		Run(1);
@@ -274,6 +308,7 @@ public class Rules : GameTest {
 		Assert.Equal("MapScene", Scene);
 		Assert.True(TournamentController.instance.isTournamentComplete());
 		Assert.Equal(8, TournamentController.instance.humanRanking());
+		Assert.Equal(1, opponent.wins);
 	}
 
 	[Fact]
@@ -434,8 +469,9 @@ public class Rules : GameTest {
 		UIToolkit kit = Kit();
 		DialogLayer d = new DialogLayer();
 		d.Init(kit, kit, null, DialogLayer.Style.Play);
-		d.SetStyle(style);
+		// as the map does: the style set while the dialog is hidden
 		d.hidden = true;
+		d.SetStyle(style);
 		d.hidden = false;
 		Assert.Equal(buttons, Buttons());
 	}
@@ -462,7 +498,7 @@ public class Rules : GameTest {
 		GameDoneDialog d = new GameDoneDialog();
 		d.Init(kit, new UIText(kit, "futura-19", "futura-19.png"), kit);
 		d.ShowWinDialog(prev, stars, 25 * stars);
-		Assert.NotNull(Text(title));
+		Assert.Equal(title, Text(title));
 		Assert.NotNull(Text("Coins: +" + 25 * stars));
 		Assert.Equal(buttons, Buttons());
 	}
@@ -478,22 +514,24 @@ public class Rules : GameTest {
 		GameDoneDialog d = new GameDoneDialog();
 		d.Init(kit, new UIText(kit, "futura-19", "futura-19.png"), kit);
 		d.ShowDialogForTournament(t, 25 * stars, 0, stars);
-		Assert.NotNull(Text(title));
+		Assert.Equal(title, Text(title));
 		Assert.Equal(buttons, Buttons());
 	}
 
+	// The stars are each stage's best, in path order; their total is a multiple of 3, so no tip.
 	[Theory]
-	[InlineData(2, 1, "Win at least 100 to get an extra star!")]
-	[InlineData(1, 2, "Win at least 130 to get all three stars!")]
-	[InlineData(3, 3, "Improve your best score!")]
-	public void Map_PlayDialogGoalFollowsBestStars(int first, int second, string goal) {
-		Career(first, second);
+	[InlineData("button2", "Win at least 100 to get an extra star!", 2, 1)]
+	[InlineData("button2", "Win at least 130 to get all three stars!", 1, 2)]
+	[InlineData("button2", "Improve your best score!", 3, 3)]
+	[InlineData("buttonTournament1", "Woodland Tournament: Win Silver medal to get an extra star!", 3, 3, 3, 2, 1)]
+	public void Map_PlayDialogGoalFollowsBestStars(string stage, string goal, params int[] stars) {
+		Career(stars);
 		Reload();
 		Load("MapScene");
 		Run(4);
-		TapObject("button2");
+		TapObject(stage);
 		Run(1);
-		Assert.NotNull(Text(goal));
+		Assert.Equal(goal, Text(goal.Split(' ')[0]));
 	}
 
 	[Fact]
@@ -508,6 +546,17 @@ public class Rules : GameTest {
 		Reload();
 		Assert.True(Player.shownMainMenuTutorial);
 		Assert.Equal(4, CarrerController.instance.Flag());
+	}
+
+	[Theory]
+	[InlineData(GGSupportMenu.RateProvider.GooglePlay, "https://play.google.com/store/apps/details?id=")]
+	[InlineData(GGSupportMenu.RateProvider.Amazon, "https://www.amazon.com/gp/mas/dl/android?p=")]
+	public void Menu_RateOpensTheConfiguredStore(GGSupportMenu.RateProvider provider, string store) {
+		ConfigBase.instance.rateProvider = provider;
+		Load("MenuScene");
+		Run(0.5f);
+		Tap("rate-button.png");
+		Assert.Contains("OpenURL: " + store + Application.bundleIdentifier, Printed);
 	}
 
 	[Fact]
