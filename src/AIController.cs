@@ -44,7 +44,8 @@ public class AIController : PlayerBase
 		
 		int projectedValue = Mathf.Clamp(arrowScore+Random.Range(-clampValue, clampValue),0,10);
 		
-		int minScore = missingScore - maxScore;
+		// What this arrow must score for the arrows after it, at 10 each, to still reach the round score.
+		int minScore = missingScore - (maxScore - 10);
 		
 		int maxPossibleScore = roundScore - currentScore;
 		
@@ -74,12 +75,12 @@ public class AIController : PlayerBase
 			break;
 		case PlayerInventory.Item.MediumModeItem:
 			precisionMin = new MinMaxRange(0, 0.35f, 3);
-			precisionMax = new MinMaxRange(0.1f, 0.8f, 9);
+			precisionMax = new MinMaxRange(0.09f, 0.7f, 9);
 			break;
 		case PlayerInventory.Item.EasyModeItem:
 		default:
 			precisionMin = new MinMaxRange(0, 0.35f, 3);
-			precisionMax = new MinMaxRange(0.09f, 0.7f, 9);
+			precisionMax = new MinMaxRange(0.1f, 0.8f, 9);
 			break;
 		}
 	}

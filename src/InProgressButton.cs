@@ -20,14 +20,12 @@ public class InProgressButton : ButtonBase {
 	{
 		Vector3 pos = initialPos;
 		pos.y-=height*0.4f;
-		// World position is set from a local start point, which matches only while the parent has
-		// no offset.
-		myTransform.position = pos;
+		myTransform.localPosition = pos;
 	}
 	
 	public override void OnButtonUp ()
 	{
-		myTransform.position = initialPos;
+		myTransform.localPosition = initialPos;
 	}
 	
 	public override bool OnClick ()

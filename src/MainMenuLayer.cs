@@ -212,7 +212,10 @@ public class MainMenuLayer : LayerBase
 		scaleVector.z = badge.localScale.z;
 		badge.localScale = scaleVector;
 		badge.pixelsFromTopLeft((int)((-button.position.y - (button.height * 0.5f + badge.height * 0.25f)) / UI.scaleFactor), (int)((button.position.x + (button.width * 0.5f - badge.width * 0.75f)) / UI.scaleFactor));
-		showLeagueExclamationBadge(false);
+		// Hidden until MenuMain shows it.
+		var c = badge.color;
+		c.a = 0;
+		badge.color = c;
 		return badge;
 	}
 
@@ -231,9 +234,9 @@ public class MainMenuLayer : LayerBase
 			GGSupportMenu.instance.OpenStoreUrl (promo.packageName, ConfigBase.instance.rateProvider);
 		};
 		addChild (promoButton);
-		// A promo without a badge returns 0, so rightPromoX does not move for the next one.
+		// A promo without a badge still moves rightPromoX by its width for the next one.
 		if (promo.badgeName == null || promo.badgeName == string.Empty)
-			return 0;
+			return commercialSize * resize + 5 * UI.scaleFactor;
 		
 		var badge = fonts.addSprite (promo.badgeName, 0, 0);
 

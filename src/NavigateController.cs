@@ -127,6 +127,7 @@ public class NavigateController : MonoBehaviour
 			}
 
 			inertiaSpeed += (pos.position - prev.position) / (pos.deltaTime * (touchPositions.Count - 1));
+			prev = pos;
 		}
 		// The average is damped to 40% and capped at 17 / inertiaFadeOutTime, so a 1 second fade
 		// allows at most 17 units per second.

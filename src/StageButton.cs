@@ -184,7 +184,7 @@ public class StageButton : ButtonBase
 		Vector3 pos = initialPos;
 		pos.y -= height * 0.4f;
 
-		myTransform.position = pos;
+		myTransform.localPosition = pos;
 	}
 
 	public override void OnButtonUp()
@@ -194,7 +194,7 @@ public class StageButton : ButtonBase
 			return;
 		}
 
-		myTransform.position = initialPos;
+		myTransform.localPosition = initialPos;
 	}
 
 	public override bool OnClick()

@@ -120,10 +120,9 @@ public class StageMenuUILayer : LayerBase
 		};
 		addChild(button);
 
-		// A promo with no badge returns 0, so the next promo is placed at the same right edge as
-		// this one.
+		// A promo with no badge takes its width with no badge beside it.
 		if(promo.badgeName == null || promo.badgeName == string.Empty) {
-			return 0;
+			return commercialSize * scale + 5 * UI.scaleFactor;
 		}
 
 		var commercialNewBadge = fonts.addSprite(promo.badgeName, 0, 0);

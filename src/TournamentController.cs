@@ -207,7 +207,8 @@ public class TournamentController
         // the tournament is over.
         if (isTournamentComplete() && rank < 3)
         {
-            ScoreDAO tourneyScore = scoreForTournament(tournament.tournamentType);
+            // An out-of-range tournament type counts for the nearest row's tally, as in CreateTournament.
+            ScoreDAO tourneyScore = scoreForTournament(Mathf.Clamp(tournament.tournamentType, 0, difficulties.Length - 1));
             if (rank == 0)
             {
                 tourneyScore.gold++;

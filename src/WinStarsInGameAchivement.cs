@@ -15,12 +15,12 @@ public class WinStarsInGameAchivement : AchivementBase {
 
 	public override void ReportGameFinished (GameFinishedParams finishedParams)
 	{
-		// Both the level name and the exact star count must match. For example, requiredStars 1
-		// ignores a 2-star finish.
+		// The level name must match and the stars reach requiredStars. For example, requiredStars 2
+		// also counts a 3-star finish.
 		if (buttonName != finishedParams.initParameters.buttonName )
 			return;
 
-		if (requiredStars != finishedParams.curStars )
+		if (finishedParams.curStars < requiredStars )
 			return;
 
 		model.numStepsCompleted = 1;

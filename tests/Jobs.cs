@@ -73,14 +73,19 @@ public class Jobs : GameTest {
 		// the camera is over the first stage not passed
 		Assert.Equal(2f, CameraPosition.x, 2);
 		Assert.Equal(0f, CameraPosition.z, 2);
-		Vector3 start = CameraPosition;
+		Vector3 start = CameraPosition, step = Vector3.zero;
 		for (int k = 0; k <= 6; k++) {
+			Vector3 was = CameraPosition;
 			Host.SetMouse(300, 200 + 20 * k, true);
 			Run(1 / 30f);
+			step = CameraPosition - was;
 		}
+		Vector3 dragged = CameraPosition;
 		Host.SetMouse(300, 320, false);
 		Run(1 / 30f);
 		Vector3 released = CameraPosition;
+		// the slide starts at 40% of the drag's speed
+		Assert.InRange((released - dragged).magnitude / step.magnitude, 0.3f, 0.5f);
 		Run(1);
 		Assert.True(released.z < start.z - 0.5f, "the drag scrolls");
 		Assert.True(CameraPosition.z < released.z - 0.1f, "it goes on after the release");
@@ -263,12 +268,26 @@ public class Jobs : GameTest {
 		promo.iconName = "promo-icon.png";
 		promo.packageName = "com.other.game";
 		promo.badgeName = "new-badge.png";
+		ConfigBase.PromoListItem plain = new ConfigBase.PromoListItem();
+		plain.iconName = "plain-icon.png";
+		plain.packageName = "com.plain.game";
+		// one without a badge first, so the next is placed beside it
+		ConfigBase.instance.promoItems.Add(plain);
 		ConfigBase.instance.promoItems.Add(promo);
 		Load("MenuScene");
 		Run(0.5f);
 		Assert.True(Shows("new-badge.png"));
 		Tap("promo-icon.png");
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.other.game", Printed);
+		Tap("plain-icon.png");
+		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.plain.game", Printed);
+		Career();
+		Load("MapScene");
+		Run(4);
+		Tap("plain-icon.png");
+		Assert.EndsWith("com.plain.game", Printed.TrimEnd());
+		Tap("promo-icon.png");
+		Assert.EndsWith("com.other.game", Printed.TrimEnd());
 	}
 
 	[Fact]

@@ -104,6 +104,14 @@ public class Rules : GameTest {
 		Assert.Equal(tally, s.gold + " " + s.silver + " " + s.bronze);
 	}
 
+	// A type past the table keeps its medal in its nearest row's tally.
+	[Fact]
+	public void Tournament_TypePastTheTable_SavesItsMedal() {
+		Play(NewTournament(7, 0), "WWW");
+		Reload();
+		Assert.Equal(1, TournamentController.instance.scoreForTournament(2).gold);
+	}
+
 	[Fact]
 	public void Tournament_ThirdPlacePlayoff_UsesItsLocation() {
 		TournamentController t = NewTournament(0, 0);
@@ -204,7 +212,8 @@ public class Rules : GameTest {
 	[Theory]
 	[InlineData(30, 4, 30, 1.01f, 1.05f)]
 	[InlineData(50, 0, 0, 0.01f, 0.45f)]
-	[InlineData(45, 4, 36, 0.11f, 0.55f)]
+	// the last arrow must score the 9 still missing
+	[InlineData(45, 4, 36, 0.11f, 0.15f)]
 	public void AI_PrecisionForRequiredRoundScore(int required, int fired, int scored, float min, float max) {
 		Load("ArcherySceen3");
 		Run(1 / 30f);
@@ -214,6 +223,22 @@ public class Rules : GameTest {
 		MethodInfo precision = typeof(AIController).GetMethod("ShotPrecissionForRound", BindingFlags.NonPublic | BindingFlags.Instance);
 		for (int i = 0; i < 50; i++)
 			Assert.InRange((float)precision.Invoke(m.opponent, new object[] {required}), min, max);
+	}
+
+	// Each harder level misses by less, near and far.
+	[Fact]
+	public void AI_HarderDifficultyAimsCloser() {
+		AIController ai = new GameObject("ai").AddComponent<AIController>();
+		FieldInfo field = typeof(AIController).GetField("precisionMax", BindingFlags.NonPublic | BindingFlags.Instance);
+		AIController.MinMaxRange prev = null;
+		foreach (PlayerInventory.Item item in new[] {PlayerInventory.Item.EasyModeItem, PlayerInventory.Item.MediumModeItem, PlayerInventory.Item.HardModeItem}) {
+			ai.SetDifficulty(item);
+			AIController.MinMaxRange range = (AIController.MinMaxRange)field.GetValue(ai);
+			if (prev != null) {
+				Assert.True(range.min < prev.min && range.max < prev.max, item + " misses by more");
+			}
+			prev = range;
+		}
 	}
 
 	[Theory]
@@ -323,9 +348,11 @@ public class Rules : GameTest {
 	// Issue 7: the tournament medals finish their achievements.
 	[Theory]
 	[InlineData("buttonTournament1", 2, "Woodland Silver Medalist", "Woodland Champion")]
-	[InlineData("buttonTournament1", 3, "Woodland Champion", "Woodland Silver Medalist")]
+	[InlineData("buttonTournament1", 3, "Woodland Champion", "Desert Champion")]
+	// gold is more than the silver asked for
+	[InlineData("buttonTournament1", 3, "Woodland Silver Medalist", "Desert Silver Medalist")]
 	[InlineData("dbuttonTournament1", 2, "Desert Silver Medalist", "Desert Champion")]
-	[InlineData("dbuttonTournament1", 3, "Desert Champion", "Desert Silver Medalist")]
+	[InlineData("dbuttonTournament1", 3, "Desert Champion", "Woodland Champion")]
 	public void Achievements_TournamentMedals(string button, int stars, string finished, string notFinished) {
 		List<string> names = new List<string>();
 		foreach (AchivementBase a in AchivementsController.instance.ReportGameFinished(Params(MatchController.GameMode.GameModeTournament, button), 0, stars))
@@ -567,10 +594,39 @@ public class Rules : GameTest {
 		Host.PressKey(KeyCode.Escape);
 		Run(0.1f);
 		Assert.False(Shows("novice-difficulty.png"));
+		Assert.Equal("Level 1 Beginner", Text("Level"));
 		Assert.False(Host.quit);
 		Host.PressKey(KeyCode.Escape);
 		Run(0.1f);
 		Assert.True(Host.quit);
+	}
+
+	// A map button under a moved parent sinks where it stands while pressed and comes back.
+	[Theory]
+	[InlineData(typeof(StageButton))]
+	[InlineData(typeof(InProgressButton))]
+	public void MapButtons_PressSinksInPlaceUnderAParent(Type kind) {
+		new GameObject("CareerMain");
+		GameObject o = new GameObject("button1");
+		o.transform.parent = new GameObject("island").transform;
+		o.transform.parent.position = new Vector3(5, 0, 7);
+		o.transform.localPosition = new Vector3(1, 0, 2);
+		Mesh mesh = new Mesh();
+		mesh.bounds = new Bounds(Vector3.zero, new Vector3(1, 1, 1));
+		o.AddComponent<MeshFilter>().sharedMesh = mesh;
+		// woken once its fields are set, as in a scene
+		o.SetActive(false);
+		ButtonBase b = (ButtonBase)typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(kind).Invoke(o, null);
+		StageButton stage = b as StageButton;
+		if (stage != null)
+			stage.stageParams = new StageButton.StageParams();
+		o.SetActive(true);
+		if (stage != null)
+			stage.SetStageActive(true);
+		b.OnButtonDown();
+		Assert.Equal(new Vector3(6, -0.4f, 9), o.transform.position);
+		b.OnButtonUp();
+		Assert.Equal(new Vector3(6, 0, 9), o.transform.position);
 	}
 
 	[Theory]
