@@ -207,8 +207,8 @@ public class TournamentController
         // the tournament is over.
         if (isTournamentComplete() && rank < 3)
         {
-            // An out-of-range tournament type counts for the nearest row's tally, as in CreateTournament.
-            ScoreDAO tourneyScore = scoreForTournament(Mathf.Clamp(tournament.tournamentType, 0, difficulties.Length - 1));
+            // A type outside the enum counts for the friendly tally, as its token does.
+            ScoreDAO tourneyScore = scoreForTournament(tournament.tournamentType) ?? scoreForTournament((int)Tournaments.Friendly);
             if (rank == 0)
             {
                 tourneyScore.gold++;

@@ -104,12 +104,14 @@ public class Rules : GameTest {
 		Assert.Equal(tally, s.gold + " " + s.silver + " " + s.bronze);
 	}
 
-	// A type past the table keeps its medal in its nearest row's tally.
+	// A type past the table keeps its medal in the tally that the tournament screen shows beside
+	// its token.
 	[Fact]
 	public void Tournament_TypePastTheTable_SavesItsMedal() {
 		Play(NewTournament(7, 0), "WWW");
-		Reload();
-		Assert.Equal(1, TournamentController.instance.scoreForTournament(2).gold);
+		Load("TournamentScene");
+		Run(0.5f);
+		Assert.Equal("Gold 1  Silver 0  Bronze 0", Text("Gold"));
 	}
 
 	[Fact]
