@@ -31,7 +31,7 @@ class Giftiz : GGGiftizPlugin {
 	public override void ButtonClicked() { clicks++; }
 }
 
-// One test per job of DESIGN.md §7, each run from the job's start as a player would.
+// One test per thing the game does, each run from where a player starts it.
 public class Jobs : GameTest {
 	static Vector3 CameraPosition { get { return GameObject.Find("Main Camera").transform.position; } }
 
@@ -48,7 +48,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job01_FirstLaunch_PicksCountry() {
+	public void FirstLaunch_PicksCountry() {
 		Load("MapScene");
 		Run(0.5f);
 		Assert.True(Shows("select-country-label.png"));
@@ -62,7 +62,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job02_CareerMap_UnlocksShowsStarsAndScrolls() {
+	public void CareerMap_UnlocksShowsStarsAndScrolls() {
 		Career(3, 0);
 		Reload();
 		Load("MapScene");
@@ -92,7 +92,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job03_StagePlay_OpensDialogAndStartsMatch() {
+	public void StagePlay_OpensDialogAndStartsMatch() {
 		Career(3);
 		Reload();
 		Load("MapScene");
@@ -117,7 +117,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job04_SkillsShop_BuysForCoins() {
+	public void SkillsShop_BuysForCoins() {
 		Career();
 		Player.coins = 150;
 		PlayerSettings.instance.Save();
@@ -151,7 +151,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job05_FacebookLike_CreditsCoinsOnce() {
+	public void FacebookLike_CreditsCoinsOnce() {
 		Career();
 		Reload();
 		Load("MapScene");
@@ -180,7 +180,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job06_AchievementsButton_SignsInOrShows() {
+	public void AchievementsButton_SignsInOrShows() {
 		Career();
 		Reload();
 		Social social = Social.Use(false);
@@ -200,7 +200,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job07_BackKey_PopsLayersThenAsksToExit() {
+	public void BackKey_PopsLayersThenAsksToExit() {
 		Career();
 		Reload();
 		Load("MapScene");
@@ -219,7 +219,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job08_TipAndRatePrompt_ShowOnce() {
+	public void TipAndRatePrompt_ShowOnce() {
 		Career(1);
 		Reload();
 		Load("MapScene");
@@ -248,7 +248,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job09_InProgressButton_OffersTheLike() {
+	public void InProgressButton_OffersTheLike() {
 		Career(3, 3, 3, 3, 3, 3, 3, 3);
 		Reload();
 		Load("MapScene");
@@ -263,7 +263,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job10_PromoButtons_OpenStorePage() {
+	public void PromoButtons_OpenStorePage() {
 		ConfigBase.PromoListItem promo = new ConfigBase.PromoListItem();
 		promo.iconName = "promo-icon.png";
 		promo.packageName = "com.other.game";
@@ -291,7 +291,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job11_Match_PlaysRoundsAtThePositions() {
+	public void Match_PlaysRoundsAtThePositions() {
 		MaxSkills();
 		Load("ArcherySceen3");
 		Run(1 / 30f);
@@ -312,7 +312,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job12_CareerResult_SavesStarsAndGoesOn() {
+	public void CareerResult_SavesStarsAndGoesOn() {
 		Career(3);
 		MaxSkills();
 		Reload();
@@ -342,7 +342,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job13_PauseMenu_ResumesRestartsAndLeaves() {
+	public void PauseMenu_ResumesRestartsAndLeaves() {
 		MatchController.InitParameters.gameMode = MatchController.GameMode.GameModeCareer;
 		MatchController.InitParameters.buttonName = "button1";
 		Load("ArcherySceen3");
@@ -366,7 +366,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job14_Tournament_PlaysARoundFromTheMap() {
+	public void Tournament_PlaysARoundFromTheMap() {
 		Career(3, 3, 3, 3);
 		MaxSkills();
 		Reload();
@@ -404,7 +404,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job15_SingleMatch_FromMenuAndBack() {
+	public void SingleMatch_FromMenuAndBack() {
 		Load("MenuScene");
 		Run(0.5f);
 		Tap("arcade-button.png");
@@ -434,7 +434,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job16_MainMenu_ShowsRankAndOpensModes() {
+	public void MainMenu_ShowsRankAndOpensModes() {
 		Player.score = 1600;
 		Player.coins = 100;
 		PlayerSettings.instance.Save();
@@ -468,7 +468,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job17_GiftizButton_FollowsPartnerStatus() {
+	public void GiftizButton_FollowsPartnerStatus() {
 		Giftiz giftiz = new Giftiz();
 		typeof(GGGiftizPlugin).GetField("instance_", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, giftiz);
 		Load("MenuScene");
@@ -484,7 +484,7 @@ public class Jobs : GameTest {
 	}
 
 	[Fact]
-	public void Job18_AchievementProgress_UnlocksOnceAndSaves() {
+	public void AchievementProgress_UnlocksOnceAndSaves() {
 		Social social = Social.Use(false);
 		Career(1);
 		MatchController.MatchParameters p = MatchController.MatchParameters.CreateDefault();

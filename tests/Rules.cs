@@ -347,7 +347,7 @@ public class Rules : GameTest {
 		Assert.Equal("MenuScene", Scene);
 	}
 
-	// Issue 7: the tournament medals finish their achievements.
+	// The tournament medals finish their achievements.
 	[Theory]
 	[InlineData("buttonTournament1", 2, "Woodland Silver Medalist", "Woodland Champion")]
 	[InlineData("buttonTournament1", 3, "Woodland Champion", "Desert Champion")]
