@@ -9,7 +9,7 @@ public class DifficultySelectLayer : LayerBase
 
     public void Init(UIToolkit sprites, UIToolkit sprites2)
     {
-        ButtonDesc[] filename = new ButtonDesc[]{
+        ButtonDesc[] buttons = new ButtonDesc[]{
             new DifficultySelectLayer.ButtonDesc("novice-difficulty.png", PlayerInventory.Item.EasyModeItem),
             new ButtonDesc("intermediate-difficulty.png", PlayerInventory.Item.MediumModeItem),
             new ButtonDesc("expert-difficulty.png", PlayerInventory.Item.HardModeItem),
@@ -21,7 +21,7 @@ public class DifficultySelectLayer : LayerBase
         // height 100 gives 3 × 110 = 330, so the stack starts at y 315 on a 960-high screen.
         float distBetweenButtons = buttonInfo.sourceSize.y * 0.1f;
         float sizeButtonY = buttonInfo.sourceSize.y;
-        float sizeRequired = (sizeButtonY + distBetweenButtons) * filename.Length;
+        float sizeRequired = (sizeButtonY + distBetweenButtons) * buttons.Length;
         float buttonsPosY = (Screen.height - sizeRequired) / 2f;
         float buttonsPosX = (Screen.width - buttonInfo.sourceSize.x) / 2f;
 
@@ -30,7 +30,7 @@ public class DifficultySelectLayer : LayerBase
 
         // Paired with endUpdates below; all buttons are added between the two calls.
         this.beginUpdates();
-        foreach (ButtonDesc desc in filename) {
+        foreach (ButtonDesc desc in buttons) {
             UIButton button = UIZoomButton.create(sprites, desc.filename, desc.filename, 0, 0);
             button.pixelsFromTopLeft( (int)(buttonPosY / UI.scaleFactor),(int)(buttonPosX / UI.scaleFactor),
                                      UIyAnchor.Top, UIxAnchor.Left);

@@ -175,8 +175,8 @@ public class GameDoneDialog : LayerBase
             }
             // With one or more stars the button gets next-button art, otherwise menu-button art;
             // only the texture changes, not the action.
-            bool isMenu = numStars > 0;
-            UITextureInfo buttonTextures = sprites.textureInfoForFilename(isMenu ? "next-button.png" : "menu-button.png");
+            bool isNext = numStars > 0;
+            UITextureInfo buttonTextures = sprites.textureInfoForFilename(isNext ? "next-button.png" : "menu-button.png");
             menuButton.uvFrame = menuButton.highlightedUVframe = buttonTextures.uvRect;
             ShowButtons(menuButton);
             if (numStars > prevStars) {
@@ -189,8 +189,7 @@ public class GameDoneDialog : LayerBase
     public void ShowWinDialog(int prevNumStars, int numStars, int coins)
     {
         SetVisibleStarCount(prevNumStars);
-        bool firstWin = numStars > prevNumStars;
-        bool isMenu = numStars > 0;
+        bool isNext = numStars > 0;
         ChangeText("Coins: +" + coins, subtitle);
 
         
@@ -209,8 +208,8 @@ public class GameDoneDialog : LayerBase
         }
         ChangeText(title, this.title);
 
-		UITextureInfo nextButtonInfo = sprites.textureInfoForFilename(isMenu ? "next-button.png" : "menu-button.png");
-        menuButton.uvFrame = menuButton.highlightedUVframe = nextButtonInfo.uvRect;
+		UITextureInfo buttonTextures = sprites.textureInfoForFilename(isNext ? "next-button.png" : "menu-button.png");
+        menuButton.uvFrame = menuButton.highlightedUVframe = buttonTextures.uvRect;
 
         ShowButtons(restartButton, menuButton);
 

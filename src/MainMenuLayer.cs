@@ -161,7 +161,7 @@ public class MainMenuLayer : LayerBase
 			rightPromoX -= createPromoButton(fonts, promo, heighForPromo, promoSize, rightPromoX);
 
 
-		UIText roboto32 = new UIText (fonts, "futura-19", "futura-19.png");
+		UIText futura19 = new UIText (fonts, "futura-19", "futura-19.png");
 		var pl = PlayerSettings.instance;
 		var rank = pl.Rank();
 		// Rank is zero-based, so it is shown as rank + 1.
@@ -178,28 +178,28 @@ public class MainMenuLayer : LayerBase
 		progressBack.color = progressColor;
 		Debug.Log (progress);
 		
-		var pointsText = roboto32.addTextInstance("Score: " + pl.Model.score, 0, 0);
+		var pointsText = futura19.addTextInstance("Score: " + pl.Model.score, 0, 0);
 		pointsText.pixelsFromTopLeft((int)((-progressBack.localPosition.y + progressBack.height / 2 + pointsText.height / 2 + padding * 0.25f) / UI.scaleFactor), (int)((progressBack.localPosition.x) / UI.scaleFactor));
 		
-		var posOfStarshipRow = progressBack.localPosition.x / UI.scaleFactor;
-		var bottomOfStarshipRow = (-progressBack.localPosition.y - progressBack.height * 0.5f) / UI.scaleFactor;
+		var posOfStarsRow = progressBack.localPosition.x / UI.scaleFactor;
+		var bottomOfStarsRow = (-progressBack.localPosition.y - progressBack.height * 0.5f) / UI.scaleFactor;
 		UISprite smallStarView = null;
 		// One small star for each rank below the current one. At rank 0 none are made and
 		// smallStarView stays null.
 		for (int i = 0; i < rank; i ++)
 		{
 			smallStarView = sprites.addSprite ("small-star.png", 0, 0);
-			smallStarView.pixelsFromTopLeft((int)(bottomOfStarshipRow - smallStarView.height * 0.25f / UI.scaleFactor), (int)(posOfStarshipRow), UIyAnchor.Top, UIxAnchor.Left);
-			posOfStarshipRow += smallStarView.width / UI.scaleFactor;
+			smallStarView.pixelsFromTopLeft((int)(bottomOfStarsRow - smallStarView.height * 0.25f / UI.scaleFactor), (int)(posOfStarsRow), UIyAnchor.Top, UIxAnchor.Left);
+			posOfStarsRow += smallStarView.width / UI.scaleFactor;
 			addChild(new []{smallStarView});
 		}
 		// With no stars, the rank text is placed under the progress bar instead of under the last
 		// star.
 		var rankTextTop = smallStarView ?? progressBack;
-		bottomOfStarshipRow = (-rankTextTop.localPosition.y - rankTextTop.height * 0.5f) / UI.scaleFactor;
-		posOfStarshipRow = progressBack.localPosition.x / UI.scaleFactor;
-		var rankText = roboto32.addTextInstance(rankString, 0, 0);
-		rankText.pixelsFromTopLeft((int)(bottomOfStarshipRow - (rankText.height * 0.5f + padding * 0.25f) / UI.scaleFactor), (int)posOfStarshipRow);
+		bottomOfStarsRow = (-rankTextTop.localPosition.y - rankTextTop.height * 0.5f) / UI.scaleFactor;
+		posOfStarsRow = progressBack.localPosition.x / UI.scaleFactor;
+		var rankText = futura19.addTextInstance(rankString, 0, 0);
+		rankText.pixelsFromTopLeft((int)(bottomOfStarsRow - (rankText.height * 0.5f + padding * 0.25f) / UI.scaleFactor), (int)posOfStarsRow);
 		addChild (new []{arcade, league, rate, exclamationBadge, tournamentExclamationBadge, tutorialHand, progressBack, progress, like, tournament});
 		addChild(new []{pointsText, rankText});
 		endUpdates ();		

@@ -394,23 +394,23 @@ public class MatchUI : MonoBehaviour {
 	/// The layer slides up from one screen height below to x = y = 0, and its z is kept.
 	/// </summary>
 	private void slideInLayer(LayerBase layer) {
-		Vector3 scaleFactor = layer.localPosition;
-		scaleFactor.x = scaleFactor.y = 0;
-		Vector3 toPos = scaleFactor;
-		toPos.y -= Screen.height;
+		Vector3 finalPos = layer.localPosition;
+		finalPos.x = finalPos.y = 0;
+		Vector3 startPos = finalPos;
+		startPos.y -= Screen.height;
 		
 		float duration = 0.5f;
-		layer.fromTo(duration, UIAnimationProperty.Position, toPos, scaleFactor, Easing.Exponential.easeOut);
+		layer.fromTo(duration, UIAnimationProperty.Position, startPos, finalPos, Easing.Exponential.easeOut);
 	}
 	
 	private void slideInGameDoneDialog() {
-		Vector3 scaleFactor = gameDoneDialog.localPosition;
-		scaleFactor.x = scaleFactor.y = 0;
-		Vector3 toPos = scaleFactor;
-		toPos.y -= Screen.height;
+		Vector3 finalPos = gameDoneDialog.localPosition;
+		finalPos.x = finalPos.y = 0;
+		Vector3 startPos = finalPos;
+		startPos.y -= Screen.height;
 		
 		float duration = 0.5f;
-		gameDoneDialog.fromTo(duration, UIAnimationProperty.Position, toPos, scaleFactor, Easing.Exponential.easeOut);
+		gameDoneDialog.fromTo(duration, UIAnimationProperty.Position, startPos, finalPos, Easing.Exponential.easeOut);
 	}
 
 	public void ShowDialogForTournament(TournamentController tournament, int coins, int prevStars, int numStars) {

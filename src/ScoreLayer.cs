@@ -7,10 +7,10 @@ public class ScoreLayer : LayerBase
 
 	}
 	
-	UITextInstance text;
-	UITextInstance text2;
-	UITextInstance text3;
-	UITextInstance text4;
+	UITextInstance continueText;
+	UITextInstance resultText;
+	UITextInstance scoreOneText;
+	UITextInstance scoreTwoText;
 	UISprite flagOne;
 	UISprite flagTwo;
 	float paddingy;
@@ -31,22 +31,22 @@ public class ScoreLayer : LayerBase
 		flagTwo.pixelsFromTopLeft((int)(-flagOne.localPosition.y/UI.scaleFactor), (int)((Screen.width/2+padding)/UI.scaleFactor));
 		addChild (flagTwo);
 		paddingy = 5*UI.scaleFactor;
-		text2 = futura19.addTextInstance("You win");
+		resultText = futura19.addTextInstance("You win");
 		// The headline is centred horizontally and lifted above the flags by its own height plus
 		// six vertical paddings.
-		text2.pixelsFromTopLeft((int)((-flagOne.localPosition.y-text2.height-6*paddingy)/UI.scaleFactor), (int)((Screen.width-text2.width)*0.5f/UI.scaleFactor));
-		addChild (text2);
-		text3 = futura19.addTextInstance("0");
+		resultText.pixelsFromTopLeft((int)((-flagOne.localPosition.y-resultText.height-6*paddingy)/UI.scaleFactor), (int)((Screen.width-resultText.width)*0.5f/UI.scaleFactor));
+		addChild (resultText);
+		scoreOneText = futura19.addTextInstance("0");
 		// Each score is centred under its own flag, one vertical padding below it.
-		text3.pixelsFromTopLeft ((int)((-flagOne.localPosition.y+flagOne.height+paddingy)/UI.scaleFactor), (int)((flagOne.localPosition.x+(flagOne.width-text3.width)*0.5f)/UI.scaleFactor));
-		addChild (text3);
-		text4 = futura19.addTextInstance("0");
-		text4.pixelsFromTopLeft ((int)((-flagTwo.localPosition.y+flagTwo.height+paddingy)/UI.scaleFactor), (int)((flagTwo.localPosition.x+(flagTwo.width-text4.width)*0.5f)/UI.scaleFactor));
-		addChild (text4);
+		scoreOneText.pixelsFromTopLeft ((int)((-flagOne.localPosition.y+flagOne.height+paddingy)/UI.scaleFactor), (int)((flagOne.localPosition.x+(flagOne.width-scoreOneText.width)*0.5f)/UI.scaleFactor));
+		addChild (scoreOneText);
+		scoreTwoText = futura19.addTextInstance("0");
+		scoreTwoText.pixelsFromTopLeft ((int)((-flagTwo.localPosition.y+flagTwo.height+paddingy)/UI.scaleFactor), (int)((flagTwo.localPosition.x+(flagTwo.width-scoreTwoText.width)*0.5f)/UI.scaleFactor));
+		addChild (scoreTwoText);
 		
-		text = futura19.addTextInstance("Touch to continue...");
-		text.pixelsFromTopLeft((int)(Screen.height*2/(int)3)/UI.scaleFactor, (int)((Screen.width-text.width)*0.5f/UI.scaleFactor));
-		addChild (text);
+		continueText = futura19.addTextInstance("Touch to continue...");
+		continueText.pixelsFromTopLeft(Screen.height*2/3/UI.scaleFactor, (int)((Screen.width-continueText.width)*0.5f/UI.scaleFactor));
+		addChild (continueText);
 	}
 	
 	/// <summary>
@@ -61,13 +61,13 @@ public class ScoreLayer : LayerBase
 		{
 			winner = "You lost!";
 		}
-		text2.text = winner;
+		resultText.text = winner;
 		// Text width changes with the new string, so each label is re-placed after its text is set
 		// to stay centred.
-		text2.pixelsFromTopLeft((int)((-flagOne.localPosition.y-text2.height-6*paddingy)/UI.scaleFactor), (int)((Screen.width-text2.width)*0.5f/UI.scaleFactor));
-		text3.text = scoreOne.ToString();
-		text4.text = scoreTwo.ToString();
-		text3.pixelsFromTopLeft((int)((-flagOne.localPosition.y+flagOne.height+paddingy)/UI.scaleFactor), (int)((flagOne.localPosition.x+(flagOne.width-text3.width)*0.5f)/UI.scaleFactor));
-		text4.pixelsFromTopLeft ((int)((-flagTwo.localPosition.y+flagTwo.height+paddingy)/UI.scaleFactor), (int)((flagTwo.localPosition.x+(flagTwo.width-text4.width)*0.5f)/UI.scaleFactor));
+		resultText.pixelsFromTopLeft((int)((-flagOne.localPosition.y-resultText.height-6*paddingy)/UI.scaleFactor), (int)((Screen.width-resultText.width)*0.5f/UI.scaleFactor));
+		scoreOneText.text = scoreOne.ToString();
+		scoreTwoText.text = scoreTwo.ToString();
+		scoreOneText.pixelsFromTopLeft((int)((-flagOne.localPosition.y+flagOne.height+paddingy)/UI.scaleFactor), (int)((flagOne.localPosition.x+(flagOne.width-scoreOneText.width)*0.5f)/UI.scaleFactor));
+		scoreTwoText.pixelsFromTopLeft ((int)((-flagTwo.localPosition.y+flagTwo.height+paddingy)/UI.scaleFactor), (int)((flagTwo.localPosition.x+(flagTwo.width-scoreTwoText.width)*0.5f)/UI.scaleFactor));
 	}
 }

@@ -85,7 +85,7 @@ public class StageMenuUILayer : LayerBase
 		};
 
 		if(ConfigBase.instance.promoItems.Count > 0) {
-			var createHeight = 110 * UI.scaleFactor;
+			var promoSize = 110 * UI.scaleFactor;
 			var rightCommercialX = Screen.width - 10 * UI.scaleFactor;
 			// Each promo gets at most an equal share of half the screen width, capped at 1.5 times
 			// the flag height.
@@ -93,7 +93,7 @@ public class StageMenuUILayer : LayerBase
 			foreach(var promo in ConfigBase.instance.promoItems) {
 				// Promos are laid out right to left; each call returns how far to move the right
 				// edge for the next one.
-				rightCommercialX -= createPromoButton(fonts, promo, heightForCommercial, createHeight, rightCommercialX, layersOffset + 15 * UI.scaleFactor);
+				rightCommercialX -= createPromoButton(fonts, promo, heightForCommercial, promoSize, rightCommercialX, layersOffset + 15 * UI.scaleFactor);
 			}			
 		}
 

@@ -35,8 +35,8 @@ public class Target : MonoBehaviour
 
 	public void RotateToPlayer(Vector3 playerPos)
 	{
-		Quaternion furious = Quaternion.LookRotation(playerPos - transform.position) * Quaternion.AngleAxis(270f, Vector3.right);
-		Vector3 eulerRotation = furious.eulerAngles;
+		Quaternion lookRotation = Quaternion.LookRotation(playerPos - transform.position) * Quaternion.AngleAxis(270f, Vector3.right);
+		Vector3 eulerRotation = lookRotation.eulerAngles;
 		// Pinning x at 270 lets the target only turn about the vertical axis to face the player,
 		// never tilt.
 		eulerRotation.x = 270f;
