@@ -232,16 +232,16 @@ public class MatchUI : MonoBehaviour {
 			
 			Debug.Log("Dialog success " + success);
 			
-			// The tag chooses the action when the dialog closes. 2 calls the stored delegate once
-			// and then clears it, 1 reloads the current scene only on yes, and anything else,
-			// including 0, loads the next level only on yes.
-			if (dialog.tag == 2) {
+			// The tag chooses the action when the dialog closes. TAG_CALL_DELEGATE calls the stored
+			// delegate once and then clears it, TAG_RESTART reloads the current scene only on yes,
+			// and anything else, including TAG_GO_TO_MENU, loads the next level only on yes.
+			if (dialog.tag == TAG_CALL_DELEGATE) {
 				if (dialogDelegate != null) {
 					dialogDelegate(dialog.tag);
 					dialogDelegate = null;
 				}
 			}
-			else if (dialog.tag == 1) {
+			else if (dialog.tag == TAG_RESTART) {
 				if (success == true) {
 					Application.LoadLevel(Application.loadedLevel);
 				}
@@ -271,7 +271,7 @@ public class MatchUI : MonoBehaviour {
 			restartButton.pixelsFromCenter(0, -(int)((restartButton.width + resumeButton.width) / UI.scaleFactor * 0.5 + dy), UIyAnchor.Center, UIxAnchor.Center);
 
 			restartButton.onTouchUpInside += delegate(UIButton a) {
-				dialog.tag = 1;
+				dialog.tag = TAG_RESTART;
 				dialog.ShowYesNoWithText("Restart Level?");
 				
 				Vector3 localPosition = dialog.localPosition;
@@ -296,7 +296,7 @@ public class MatchUI : MonoBehaviour {
 				// The menu is hidden without raising onResume, so the game stays paused until the
 				// dialog's done handler calls hidePauseMenu.
 				pauseMenu.hidden = true;
-				dialog.tag = 0;
+				dialog.tag = TAG_GO_TO_MENU;
 				if (MatchController.InitParameters.gameMode == MatchController.GameMode.GameModeTournament) {
 					dialog.ShowYesNoWithText("If you leave now this game will count as a lose and you will lose all points and progress in tournament! Leave?");
 				}else {
@@ -369,15 +369,15 @@ public class MatchUI : MonoBehaviour {
 	
 	public void ShowOkDialogWithText(string text, LayerBase.OnClickActionWithTag d)  {
 		dialog.hidden = false;
-		// Tag 2 makes closing the dialog call d once.
-		dialog.tag = 2;
+		// TAG_CALL_DELEGATE makes closing the dialog call d once.
+		dialog.tag = TAG_CALL_DELEGATE;
 		dialogDelegate = d;
 		dialog.ShowOkWithText(text);
 		slideInLayer(dialog);
 	}
 
 	public void ShowNotEnoughStarsDialog(int starsCount, int requiredStarsCount) {
-		dialog.tag = 0;
+		dialog.tag = TAG_GO_TO_MENU;
 		// For example, 10 required and 7 held reads "win 3 more stars".
 		string message = "You need " + requiredStarsCount + " stars to play this level. Improve score on previous levels to win " + (requiredStarsCount - starsCount) + " more stars!";
 		dialog.ShowOkWithText(message);

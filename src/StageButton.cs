@@ -72,7 +72,7 @@ public class StageButton : ButtonBase
 			if(isTournament())
 			{
 				TournamentController.instance.CreateTournament(
-						0,
+						(int)TournamentController.Tournaments.Friendly,
 						CarrerController.instance.Flag(),	//player's flag
 						stage,								//select scene
 						locationSemi,						//select params

@@ -26,7 +26,7 @@ public class TournamentLayer : LayerBase
 		addChild(tokenSprite);
 
 		// The tally is kept per tournament type; the type is found from the token it shows.
-		int type = 0;
+		int type = (int)TournamentController.Tournaments.Friendly;
 		foreach (TournamentController.Tournaments t in System.Enum.GetValues(typeof(TournamentController.Tournaments))) {
 			if (TournamentController.TokenFilenameForTournament(t) == token)
 				type = (int)t;
