@@ -450,7 +450,7 @@ public class CareerMain : MonoBehaviour {
 			activeLayer.onEnter();
 
 		// hide background or show
-		if (activeLayer == null || activeLayer == (LayerBase)baseLayer)
+		if (activeLayer == null || activeLayer == baseLayer)
 			HideBackground(true);
 
 		// animation
@@ -527,8 +527,6 @@ public class CareerMain : MonoBehaviour {
 		}
 			
 		if (oldActiveLayer != null) {
-			Vector3 newLayerStartPos = new Vector3(0, 0, oldActiveLayer.localPosition.z);
-
 			oldActiveLayer.fromTo(duration, UIAnimationProperty.Position, oldActiveLayer.localPosition, new Vector3(-newLayerStartPosX, 0, oldActiveLayer.localPosition.z), Easing.Linear.easeOut);
 		}
 

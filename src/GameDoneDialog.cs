@@ -167,7 +167,6 @@ public class GameDoneDialog : LayerBase
         } else {
             // Stars earned earlier show immediately; only new ones animate in.
             SetVisibleStarCount(prevStars);
-            int humanRanking = tournament.humanRanking();
             if (numStars == 0) {
                 ChangeText("You Lose, Try Again.", title);
             } else {

@@ -490,9 +490,6 @@ public class MatchUI : MonoBehaviour {
 	public void ShowController() {
 		controller.hidden = false;
 
-		Vector3 tmpVec = controllerScale;
-		tmpVec.x = tmpVec.y = 0;
-
 		float duration = 0.5f;
 		// The controller fades in from transparent over 0.5 s on every show.
 		controller.alphaFromTo(duration, 0.0f, 1.0f, Easing.Linear.easeOut);

@@ -23,7 +23,7 @@ public class ScoreLayer : LayerBase
 		flagOne = sprites.addSprite(GameConstants.Instance.FlagFilename(flag1));
 		// Screen values are divided by UI.scaleFactor because pixelsFromTopLeft takes unscaled
 		// pixels; the flag's right edge sits padding left of the screen centre.
-		flagOne.pixelsFromTopLeft(Screen.height/(int)3/UI.scaleFactor, (int)(Screen.width/2-flagOne.width-padding)/UI.scaleFactor);
+		flagOne.pixelsFromTopLeft(Screen.height/3/UI.scaleFactor, (int)(Screen.width/2-flagOne.width-padding)/UI.scaleFactor);
 		addChild (flagOne);
 		flagTwo = sprites.addSprite(GameConstants.Instance.FlagFilename(flag2));
 		// The second flag takes its top from the first flag's placed y (negated, since

@@ -214,8 +214,8 @@ public class StageButton : ButtonBase
 		int texturesPerRow = 2;
 		// Stars pick a cell in a 2×2 atlas: 0 gives (0,0), 1 gives (0.5,0), 2 gives (0,0.5), 3
 		// gives (0.5,0.5).
-		float offsetValueX = (float)(starsCount % texturesPerRow)*0.5f;
-		float offsetValueY = (float)(starsCount / texturesPerRow) * 0.5f;
+		float offsetValueX = (starsCount % texturesPerRow)*0.5f;
+		float offsetValueY = (starsCount / texturesPerRow) * 0.5f;
 		renderer.material.SetTextureOffset("_MainTex", new Vector2(offsetValueX, offsetValueY));
 	} 
 }
